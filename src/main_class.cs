@@ -152,7 +152,7 @@ namespace WpfApp5
                     // 並列パターン
                     try
                     {
-                    Parallel.ForEach(_Form1.strFileName, po, stFilePath =>
+                    Parallel.ForEach(_Form1.strFileName, po, (stFilePath, loopState) =>
                     {
                         // カウント
                         int temp1 = count;
@@ -170,7 +170,7 @@ namespace WpfApp5
                         // エスケープ文字が出てくるのでそれを中止
                         if (_Form1.stop_flag == false)
                         {
-                            return;
+                            loopState.Stop();
                         }
                     });
                     }
@@ -561,10 +561,21 @@ namespace WpfApp5
             String txt3 = file_path;
 
             // ファイル名を削除
-            txt3 = txt3.Replace(txt2, "");
+            txt3 = txt3.Substring(0, txt3.Length - txt2.Length);
 
             // 拡張子なしをフォルダ名にする
             txt3 = txt3 + txt1;
+
+            // 同名のファイルやフォルダがあるか、このジョブで同じ名前を使った場合は番号を付ける
+            lock (files_Arraylists)
+            {
+                String txt4 = txt3;
+                for (int i = 2; File.Exists(txt3) || Directory.Exists(txt3) || files_Arraylists.Contains(txt3); i++)
+                {
+                    txt3 = txt4 + " (" + i + ")";
+                }
+                files_Arraylists.Add(txt3);
+            }
 
             // 同フォルダに同名でフォルダを作る
             if (Directory.Exists(txt3) == false)
@@ -607,6 +618,7 @@ namespace WpfApp5
                     //エスケープ文字が出てくるのでそれを中止
                     if (_Form1.stop_flag == false)
                     {
+                        Directory.Delete(txt3, true);
                         return;
                     }
 
