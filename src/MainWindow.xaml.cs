@@ -83,9 +83,8 @@ namespace WpfApp5
 
         private void Form1_Load(object sender, System.EventArgs e)
         {
-            // Relative path, so it resolves against the current working directory, not the exe
-            // folder.
-            if (File.Exists("./panda単ZIP.exe.Config"))
+            // The exe's own config file, whatever the current working directory.
+            if (File.Exists(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile))
             {
                 try
                 {

@@ -39,7 +39,7 @@ namespace WpfApp5
 
         private void save_config_file()
         {
-            if (System.IO.File.Exists("./panda単ZIP.exe.Config"))
+            if (System.IO.File.Exists(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile))
             {
                 try
                 {
@@ -127,7 +127,7 @@ namespace WpfApp5
 
         private void read_config_file()
         {
-            if (System.IO.File.Exists("./panda単ZIP.exe.Config"))
+            if (System.IO.File.Exists(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile))
             {
                 try
                 {

@@ -38,7 +38,7 @@ namespace WpfApp5
             // 終了してるフラグ
             _Form1.end_flag = false;
 
-            if (File.Exists("./panda単ZIP.exe.Config") == true)
+            if (File.Exists(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile) == true)
             {
                 try
                 {
