@@ -95,7 +95,6 @@ namespace WpfApp5
                     label_comment.Visibility = Visibility.Hidden;
 
                     System.Collections.Specialized.NameValueCollection configurations = System.Configuration.ConfigurationManager.AppSettings;
-                    bool_to_text aaa = new bool_to_text();
 
                     // GetValues returns null for a missing key, so indexing [0] throws and lands
                     // in the catch; later indicators are then skipped.

@@ -134,7 +134,6 @@ namespace WpfApp5
                     System.Collections.Specialized.NameValueCollection section = System.Configuration.ConfigurationManager.AppSettings;
 
                     String[] st1 = null;
-                    bool_to_text bt = new bool_to_text();
 
                     // パスワード有効
                     st1 = section.GetValues("パスワード有効");

@@ -52,7 +52,6 @@ namespace WpfApp5
 
                     // config読み込み
                     System.Collections.Specialized.NameValueCollection ap = System.Configuration.ConfigurationManager.AppSettings;
-                    bool_to_text bt = new bool_to_text();
                     string[] st = null;
 
                     int int_conf1 = 0;
