@@ -154,8 +154,7 @@ namespace WpfApp5
                     Parallel.ForEach(_Form1.strFileName, po, (stFilePath, loopState) =>
                     {
                         // カウント
-                        int temp1 = count;
-                        count = temp1 + 1;
+                        count++;
 
                         if (File.Exists(stFilePath))
                         {
@@ -211,8 +210,7 @@ namespace WpfApp5
                     int count = 0;
                     foreach (String stFilePath in _Form1.strFileName)
                     {
-                        int temp1 = count;
-                        count = temp1 + 1;
+                        count++;
 
                         //子スレッドで失敗するかもしれない処理
 
@@ -319,8 +317,7 @@ namespace WpfApp5
                                     {
                                         //子スレッドで失敗するかもしれない処理
 
-                                        int temp1 = count;
-                                        count = temp1 + 1;
+                                        count++;
 
 
                                         // エスケープ文字が出てくるのでそれを中止
