@@ -541,12 +541,12 @@ namespace WpfApp5
             _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new Object[] { file_path + "を圧縮します。", 2 });
 
             // ファイル名を取得する
-            string txt1 = "";
-            string txt2 = "";
+            string file_name_without_ext = "";
+            string file_name = "";
             try
             {
-                txt1 = Path.GetFileNameWithoutExtension(file_path);
-                txt2 = Path.GetFileName(file_path);
+                file_name_without_ext = Path.GetFileNameWithoutExtension(file_path);
+                file_name = Path.GetFileName(file_path);
             }
             catch (Exception e)
             {
@@ -554,31 +554,31 @@ namespace WpfApp5
             }
             
             // ファイルの場所
-            String txt3 = file_path;
+            String folder_path = file_path;
 
             // ファイル名を削除
-            txt3 = txt3.Substring(0, txt3.Length - txt2.Length);
+            folder_path = folder_path.Substring(0, folder_path.Length - file_name.Length);
 
             // 拡張子なしをフォルダ名にする
-            txt3 = txt3 + txt1;
+            folder_path = folder_path + file_name_without_ext;
 
             // 同名のファイルやフォルダがあるか、このジョブで同じ名前を使った場合は番号を付ける
             lock (files_Arraylists)
             {
-                String txt4 = txt3;
-                for (int i = 2; File.Exists(txt3) || Directory.Exists(txt3) || files_Arraylists.Contains(txt3); i++)
+                String folder_path_base = folder_path;
+                for (int i = 2; File.Exists(folder_path) || Directory.Exists(folder_path) || files_Arraylists.Contains(folder_path); i++)
                 {
-                    txt3 = txt4 + " (" + i + ")";
+                    folder_path = folder_path_base + " (" + i + ")";
                 }
-                files_Arraylists.Add(txt3);
+                files_Arraylists.Add(folder_path);
             }
 
             // 同フォルダに同名でフォルダを作る
-            if (Directory.Exists(txt3) == false)
+            if (Directory.Exists(folder_path) == false)
             {
                 try
                 {
-                    Directory.CreateDirectory(txt3);
+                    Directory.CreateDirectory(folder_path);
                 }
                 catch (Exception e)
                 {
@@ -587,16 +587,16 @@ namespace WpfApp5
             }
 
             // フォルダにファイルをセット
-            string zipStr3 = txt3 + "/" + txt2;
+            string copy_path = folder_path + "/" + file_name;
 
-            string zipStr4 = txt3 + ".zip";
+            string zip_path = folder_path + ".zip";
 
             //フォルダにコピー
-            if (File.Exists(zipStr3) == false)
+            if (File.Exists(copy_path) == false)
             {
                 try
                 {
-                    File.Copy(file_path, zipStr3);
+                    File.Copy(file_path, copy_path);
                 }
                 catch (Exception e)
                 {
@@ -614,7 +614,7 @@ namespace WpfApp5
                     //エスケープ文字が出てくるのでそれを中止
                     if (_Form1.stop_flag == false)
                     {
-                        Directory.Delete(txt3, true);
+                        Directory.Delete(folder_path, true);
                         return;
                     }
 
@@ -675,8 +675,8 @@ namespace WpfApp5
                         zip.SaveProgress += new EventHandler<SaveProgressEventArgs>(zipProgress);
                     }
 
-                    zip.AddDirectory(txt3);
-                    zip.Save(zipStr4);
+                    zip.AddDirectory(folder_path);
+                    zip.Save(zip_path);
                 }
 
 
@@ -687,13 +687,13 @@ namespace WpfApp5
             }
 
             // 圧縮対象のフォルダを削除
-            if (Directory.Exists(txt3))
+            if (Directory.Exists(folder_path))
             {
                 try
                 {
 
                     // 削除対象のフォルダをDirectoryInfoオブジェクトにする
-                    DirectoryInfo di = new DirectoryInfo(txt3);
+                    DirectoryInfo di = new DirectoryInfo(folder_path);
 
                     // 削除を実行
                     di.Delete(true); // サブフォルダのファイルも消す場合
@@ -754,18 +754,18 @@ namespace WpfApp5
             _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new Object[] { folder_path + "を圧縮します。", 2 });
 
             // 保存先のパス
-            string zipStr4 = "";
+            string zip_path = "";
 
             try
             {
-                zipStr4 = System.IO.Path.GetDirectoryName(folder_path + "\\");
+                zip_path = System.IO.Path.GetDirectoryName(folder_path + "\\");
             }
             catch (Exception e)
             {
                 _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new Object[] { e.Message, 2 });
             }
 
-            zipStr4 = zipStr4 + ".zip";
+            zip_path = zip_path + ".zip";
 
             //圧縮
             try
@@ -841,7 +841,7 @@ namespace WpfApp5
                     }
 
                     zip.AddDirectory(folder_path);
-                    zip.Save(zipStr4);
+                    zip.Save(zip_path);
                 }
 
             }
